@@ -1,0 +1,121 @@
+using DbSqlXmlConverter.helper;
+using DbSqlXmlConverter.Interface;
+using DbSqlXmlConverter.model;
+using DbSqlXmlConverter.ViewModel;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DbSqlXmlConverter.view
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class SearchPage : ContentPage
+	{
+		SearchViewModel model = new SearchViewModel();
+		string storagePath;
+
+		public SearchPage(string storagePath)
+		{
+			InitializeComponent();
+
+			Task.Run(() =>
+			{
+				indicator.IsRunning = true;
+				Device.BeginInvokeOnMainThread(() =>
+				{
+					this.storagePath = storagePath;
+					// The storage listing is loaded once here; each search filters this list in
+					// memory.
+					model.NFileList = DependencyService.Get<IStorage>().GetAllFilesInStorage(storagePath);
+					// Replaces the view model declared in XAML, so bindings and searches all use
+					// this instance with the loaded list.
+					BindingContext = model;
+				});
+				indicator.IsRunning = false;
+			});
+		}
+
+		protected override void OnAppearing()
+		{
+			base.OnAppearing();
+
+			searchBar.Focus();
+		}
+
+		void SearchBar_TextChanged(System.Object sender, Xamarin.Forms.TextChangedEventArgs e)
+		{
+			Device.BeginInvokeOnMainThread(() =>
+			{
+				//search 
+
+				var list = model.NFileList.Where(x => x.Name.ToLower().Contains(e.NewTextValue.ToLower())).ToList()?.
+				Select(x => new FileInPath
+				{
+					Name = x.Name,
+					IsDirectory = x.IsDirectory,
+					IsFile = x.IsFile,
+					Path = x.AbsolutePath,
+					FileInfo = x.IsDirectory ? new GeneralHelper().GetNumberOfItemInPath(x.AbsolutePath) : new GeneralHelper().GetFileSize(new System.IO.FileInfo(x.AbsolutePath).Length) + "\t\t" + new System.IO.FileInfo(x.AbsolutePath).LastAccessTime.ToString(),
+					Extension = x.Extension,
+					Image = x.IsFile ? GeneralHelper.GetFIleImage(x.Extension) : "filefolder"
+				});
+				// A new collection replaces the old one on every keystroke instead of editing it
+				// in place.
+				model.FileInPath = new System.Collections.ObjectModel.ObservableCollection<FileInPath>(list);
+			});
+		}
+
+		void Cancel_Clicked(System.Object sender, System.EventArgs e)
+		{
+			Navigation.PopAsync();
+		}
+
+		async void OnItem_Tapped(System.Object sender, System.EventArgs e)
+		{
+			// The tapped item is the bound FileInPath, passed as CommandParameter of the frame's
+			// first recognizer.
+			var item = (sender as Frame).GestureRecognizers[0] as TapGestureRecognizer;
+			var selected = item.CommandParameter as FileInPath;
+
+			try
+			{
+				if (selected.IsFile && selected.Extension.Equals(".xml")) // open xml
+				{
+					await Launcher.OpenAsync(new OpenFileRequest
+					{
+						File = new ReadOnlyFile(selected.Path)
+					});
+				}
+				else if (selected.IsFile && !selected.Extension.Equals(".db")) // open not a db file
+				{
+					await DisplayAlert(selected.Name, "Not a db file", "OK");
+				}
+				else
+				{
+					// Reached only for directories and files ending in ".db".
+					if (selected.IsDirectory) // if file is directory
+					{
+						await Navigation.PushAsync(new BrowseFilePage(selected.Path, false, selected.Name, GeneralHelper.CurrentOrder));
+					}
+					else
+					{
+						// Drops "/" plus the file name to leave the containing folder, e.g.
+						// "/storage/data/app.db" with name "app.db" (6) loses 7 chars, giving
+						// "/storage/data".
+						selected.Path = selected.Path.Substring(0, selected.Path.Length - (selected.Name.Length + 1));
+						await Navigation.PushAsync(new ConverterPage(selected));
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				// Failures from opening or navigating are shown to the user, since this async void
+				// handler has no caller to rethrow to.
+				await DisplayAlert("Error", ex.Message, "OK");
+			}
+		}
+	}
+}
