@@ -9,6 +9,7 @@ using DbSqlXmlConverter.model;
 using Android.App;
 using Android.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DbSqlXmlConverter.Droid.Custom.InternalStorage))]
 namespace DbSqlXmlConverter.Droid.Custom
 {
     class InternalStorage : Interface.IStorage

@@ -1,0 +1,84 @@
+// Test helper: starts the app through MainActivity on a temporary storage folder, runs its main loop and
+// drives the pages' own XAML as a user would.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DbSqlXmlConverter.Droid;
+using DbSqlXmlConverter.helper;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DbSqlXmlConverter.Tests
+{
+    public sealed class Phone : IDisposable
+    {
+        readonly StringWriter output = new StringWriter();
+
+        public string Storage { get; } = Directory.CreateTempSubdirectory("storage").FullName;
+
+        public Phone()
+        {
+            Environment.SetEnvironmentVariable("EXTERNAL_STORAGE", Storage);
+            Environment.SetEnvironmentVariable("SECONDARY_STORAGE", null);
+            // A start on a phone is a new process: the sort order starts unset.
+            GeneralHelper.CurrentOrder = GeneralHelper.None;
+            Console.SetOut(TextWriter.Synchronized(output));
+            Android.App.Instrumentation.StartActivitySync<MainActivity>();
+        }
+
+        public string[] Lines => output.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+
+        public Page Top => ((NavigationPage)Application.Current.MainPage).CurrentPage;
+
+        public T WaitFor<T>() where T : Page
+        {
+            Assert.True(Android.OS.Looper.LoopUntil(() => Top is T, TimeSpan.FromSeconds(10)), $"{typeof(T).Name} is not on top");
+            return (T)Top;
+        }
+
+        public void WaitForLine(string line) =>
+            Assert.True(Android.OS.Looper.LoopUntil(() => Lines.Contains(line), TimeSpan.FromSeconds(10)), $"no line {line}");
+
+        public static IEnumerable<Element> All(Element root) =>
+            new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(All));
+
+        // Taps the element that carries the tap gesture around the label with this text.
+        public static void Tap(Element root, string text)
+        {
+            Element view = All(root).OfType<Label>().First(label => label.Text == text);
+            while (!(view is View tapped && tapped.GestureRecognizers.Count > 0))
+                view = view.Parent;
+            ((TapGestureRecognizer)((View)view).GestureRecognizers[0]).SendTapped((View)view);
+        }
+
+        public static void Click(Element root, string text) =>
+            All(root).OfType<Button>().First(button => button.Text == text).SendClicked();
+
+        // The list's rows, each made from the CollectionView's own ItemTemplate and bound to its item.
+        public static List<View> Rows(Page page)
+        {
+            var list = All(page).OfType<CollectionView>().Single();
+            return list.ItemsSource.Cast<object>().Select(item =>
+            {
+                var row = (View)list.ItemTemplate.CreateContent();
+                row.BindingContext = item;
+                return row;
+            }).ToList();
+        }
+
+        // A row's texts and image names, in the order the template shows them.
+        public static string Show(View row) => string.Join(" | ", All(row).Select(e =>
+            e is Label label ? label.Text : e is Image image && image.IsVisible ? ((FileImageSource)image.Source).File : null).Where(s => s != null));
+
+        public static void TapRow(Page page, string name) => Tap(Rows(page).First(row => All(row).OfType<Label>().Any(l => l.Text == name)), name);
+
+        public void Dispose()
+        {
+            Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+            Directory.Delete(Storage, true);
+        }
+    }
+}
