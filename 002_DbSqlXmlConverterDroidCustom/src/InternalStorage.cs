@@ -14,7 +14,6 @@ namespace DbSqlXmlConverter.Droid.Custom
 {
     class InternalStorage : Interface.IStorage
     {
-        List<NFile> listOfNFiles = new List<NFile>();
         public List<NFile> GetAllFilesByQuery(string query)
         {
             throw new NotImplementedException();
@@ -118,11 +117,11 @@ namespace DbSqlXmlConverter.Droid.Custom
         }
 
         /// <summary>
-        /// Results build up in the instance list and it is never cleared, so a second call returns
-        /// the earlier entries as well, plus duplicates.
+        /// Each call gathers into a list of its own, and a folder's contents are added after it.
         /// </summary>
         public List<NFile> GetAllFilesInStorage(string storagePath)
         {
+            List<NFile> listOfNFiles = new List<NFile>();
             // This call sits outside the try, so an unreadable starting folder throws to the
             // caller, while an unreadable subfolder only ends the walk early.
             var test = Directory.GetDirectories(storagePath);
@@ -142,7 +141,7 @@ namespace DbSqlXmlConverter.Droid.Custom
                     });
                     // The child path is rebuilt with "/" from the name rather than using s
                     // directly.
-                    GetAllFilesInStorage(storagePath + "/" + Path.GetFileName(s));
+                    listOfNFiles.AddRange(GetAllFilesInStorage(storagePath + "/" + Path.GetFileName(s)));
                 }
                 var t = Directory.GetFiles(storagePath);
                 foreach (var f in t)

@@ -54,8 +54,10 @@ namespace DbSqlXmlConverter.Tests
             ((TapGestureRecognizer)((View)view).GestureRecognizers[0]).SendTapped((View)view);
         }
 
+        // Clicks the button with this text, or the image button with this image.
         public static void Click(Element root, string text) =>
-            All(root).OfType<Button>().First(button => button.Text == text).SendClicked();
+            All(root).OfType<IButtonController>().First(button => button is Button b ? b.Text == text
+                : ((FileImageSource)((ImageButton)button).Source).File == text).SendClicked();
 
         // The list's rows, each made from the CollectionView's own ItemTemplate and bound to its item.
         public static List<View> Rows(Page page)

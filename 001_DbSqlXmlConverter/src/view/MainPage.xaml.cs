@@ -39,7 +39,7 @@ namespace DbSqlXmlConverter.view
             else
             {
                 helper.GeneralHelper.storagePath = path;
-                await Navigation.PushAsync(new BrowseFilePage(path, true, "External Storage", helper.GeneralHelper.CurrentOrder));
+                await Navigation.PushAsync(new BrowseFilePage(path, false, "External Storage", helper.GeneralHelper.CurrentOrder));
             }  
         }
 
