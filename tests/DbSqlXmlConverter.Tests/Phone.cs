@@ -39,6 +39,14 @@ namespace DbSqlXmlConverter.Tests
             return (T)Top;
         }
 
+        // The converter page on top, once it shows its result.
+        public view.ConverterPage WaitForConversion()
+        {
+            var page = WaitFor<view.ConverterPage>();
+            Assert.True(Android.OS.Looper.LoopUntil(() => page.FindByName<Label>("resultxml").Text != "", TimeSpan.FromSeconds(10)));
+            return page;
+        }
+
         public void WaitForLine(string line) =>
             Assert.True(Android.OS.Looper.LoopUntil(() => Lines.Contains(line), TimeSpan.FromSeconds(10)), $"no line {line}");
 

@@ -122,6 +122,7 @@ namespace DbSqlXmlConverter.Tests
             Directory.CreateDirectory(Path.Combine(phone.Storage, "Notes"));
             var text = Write(Path.Combine(phone.Storage, "Docs", "notes.TXT"), 2048);
             var xml = Write(Path.Combine(phone.Storage, "Docs", "Deep", "NOTES.xml"), 10);
+            var db = Write(Path.Combine(phone.Storage, "Docs", "notebook.db"), 0);
             Write(Path.Combine(phone.Storage, "Docs", "other.txt"), 1);
             Phone.Tap(phone.WaitFor<MainPage>(), "Internal Storage");
             var listing = phone.WaitFor<BrowseFilePage>();
@@ -139,6 +140,7 @@ namespace DbSqlXmlConverter.Tests
             Assert.Equal(new[]
             {
                 "filefolder | Notes | 0 item | next_arrow",
+                FileRow(db, "0.0Bytes", "icon_database"),
                 FileRow(text, "2.0KB", "icon_file_unknown"),
                 FileRow(xml, "10.0Bytes", "icon_xml"),
             }, Phone.Rows(search).Select(Phone.Show).OrderBy(r => r));
@@ -150,8 +152,11 @@ namespace DbSqlXmlConverter.Tests
             Phone.Click(search, "Cancel");
             Assert.Same(listing, phone.WaitFor<BrowseFilePage>());
             search = Search();
-            Assert.Equal(3, Phone.Rows(search).Count);
-            Phone.TapRow(search, "Notes");
+            Assert.Equal(4, Phone.Rows(search).Count);
+            Phone.TapRow(search, "notebook.db");
+            Assert.Equal(db, phone.WaitForConversion().FindByName<Label>("path").Text);
+            Application.Current.MainPage.SendBackButtonPressed();
+            Phone.TapRow(phone.WaitFor<SearchPage>(), "Notes");
             Assert.Equal("Notes", phone.WaitFor<BrowseFilePage>().Title);
         }
     }
