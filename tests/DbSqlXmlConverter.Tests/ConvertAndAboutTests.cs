@@ -78,7 +78,7 @@ namespace DbSqlXmlConverter.Tests
             var about = phone.WaitFor<About_Us>();
             foreach (var link in Phone.All(about).OfType<View>().Where(view => view.GestureRecognizers.Count > 0))
                 ((TapGestureRecognizer)link.GestureRecognizers[0]).SendTapped(link);
-            Assert.True(Android.OS.Looper.LoopUntil(() => phone.Lines.Count(line => line.StartsWith("browser: ")) == 4, System.TimeSpan.FromSeconds(10)));
+            Phone.Until(() => phone.Lines.Count(line => line.StartsWith("browser: ")) == 4, "four addresses");
             Assert.Equal(new[]
             {
                 "browser: https://www.instagram.com/namistudio.my/",

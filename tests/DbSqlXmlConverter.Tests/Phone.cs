@@ -33,9 +33,13 @@ namespace DbSqlXmlConverter.Tests
 
         public Page Top => ((NavigationPage)Application.Current.MainPage).CurrentPage;
 
+        // Runs the main loop until done() holds, for ten seconds at most.
+        public static void Until(Func<bool> done, string what) =>
+            Assert.True(Android.OS.Looper.LoopUntil(done, TimeSpan.FromSeconds(10)), "timed out waiting for " + what);
+
         public T WaitFor<T>() where T : Page
         {
-            Assert.True(Android.OS.Looper.LoopUntil(() => Top is T, TimeSpan.FromSeconds(10)), $"{typeof(T).Name} is not on top");
+            Until(() => Top is T, typeof(T).Name + " on top");
             return (T)Top;
         }
 
@@ -43,12 +47,11 @@ namespace DbSqlXmlConverter.Tests
         public view.ConverterPage WaitForConversion()
         {
             var page = WaitFor<view.ConverterPage>();
-            Assert.True(Android.OS.Looper.LoopUntil(() => page.FindByName<Label>("resultxml").Text != "", TimeSpan.FromSeconds(10)));
+            Until(() => page.FindByName<Label>("resultxml").Text != "", "the XML");
             return page;
         }
 
-        public void WaitForLine(string line) =>
-            Assert.True(Android.OS.Looper.LoopUntil(() => Lines.Contains(line), TimeSpan.FromSeconds(10)), $"no line {line}");
+        public void WaitForLine(string line) => Until(() => Lines.Contains(line), line);
 
         public static IEnumerable<Element> All(Element root) =>
             new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(All));
@@ -82,6 +85,8 @@ namespace DbSqlXmlConverter.Tests
         // A row's texts and image names, in the order the template shows them.
         public static string Show(View row) => string.Join(" | ", All(row).Select(e =>
             e is Label label ? label.Text : e is Image image && image.IsVisible ? ((FileImageSource)image.Source).File : null).Where(s => s != null));
+
+        public static string[] Names(Page page) => Rows(page).Select(row => ((ViewModel.FileInPath)row.BindingContext).Name).ToArray();
 
         public static void TapRow(Page page, string name) => Tap(Rows(page).First(row => All(row).OfType<Label>().Any(l => l.Text == name)), name);
 

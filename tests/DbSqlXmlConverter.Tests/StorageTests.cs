@@ -81,7 +81,7 @@ namespace DbSqlXmlConverter.Tests
             Phone.TapRow(phone.WaitFor<BrowseFilePage>(), "Docs");
             var docs = phone.WaitFor<BrowseFilePage>();
             Assert.Equal("Docs", docs.Title);
-            Assert.Equal(new[] { "data.xml", "notes.txt" }, Phone.Rows(docs).Select(r => ((FileInPath)r.BindingContext).Name).OrderBy(n => n));
+            Assert.Equal(new[] { "data.xml", "notes.txt" }, Phone.Names(docs).OrderBy(n => n));
 
             Phone.TapRow(docs, "data.xml");
             phone.WaitForLine("launcher: " + xml);
@@ -97,7 +97,6 @@ namespace DbSqlXmlConverter.Tests
             foreach (var name in new[] { "b.txt", "Folder/x.txt", "c.txt", "Folder/y.txt", "a.txt" })
                 Write(Path.Combine(phone.Storage, name), 1);
             Phone.Tap(phone.WaitFor<MainPage>(), "Internal Storage");
-            var names = new Func<Page, string[]>(page => Phone.Rows(page).Select(r => ((FileInPath)r.BindingContext).Name).ToArray());
 
             foreach (var (button, order) in new[] {
                 ("Sort in Ascending Order", new[] { "a.txt", "b.txt", "c.txt", "Folder" }),
@@ -106,13 +105,13 @@ namespace DbSqlXmlConverter.Tests
                 var listing = phone.WaitFor<BrowseFilePage>();
                 Phone.Click(NavigationPage.GetTitleView(listing), "icon_more_vertical");
                 Phone.Click(PopupNavigation.Instance.PopupStack.Single(), button);
-                Assert.True(Android.OS.Looper.LoopUntil(() => phone.Top != listing && PopupNavigation.Instance.PopupStack.Count == 0, TimeSpan.FromSeconds(10)));
+                Phone.Until(() => phone.Top != listing && PopupNavigation.Instance.PopupStack.Count == 0, "the sorted page");
                 Assert.Equal("Internal Storage", phone.Top.Title);
                 Assert.Equal(new[] { "SplashPage", "MainPage", "BrowseFilePage" }, phone.Top.Navigation.NavigationStack.Select(p => p.GetType().Name));
-                Assert.Equal(order, names(phone.Top));
+                Assert.Equal(order, Phone.Names(phone.Top));
             }
             Phone.TapRow(phone.Top, "Folder");
-            Assert.Equal(new[] { "y.txt", "x.txt" }, names(phone.WaitFor<BrowseFilePage>()));
+            Assert.Equal(new[] { "y.txt", "x.txt" }, Phone.Names(phone.WaitFor<BrowseFilePage>()));
         }
 
         [Fact]
@@ -130,9 +129,9 @@ namespace DbSqlXmlConverter.Tests
             {
                 Phone.Click(NavigationPage.GetTitleView(phone.Top), "icon_search");
                 var page = phone.WaitFor<SearchPage>();
-                Assert.True(Android.OS.Looper.LoopUntil(() => ((SearchViewModel)page.BindingContext).NFileList.Count > 0, TimeSpan.FromSeconds(10)));
+                Phone.Until(() => ((SearchViewModel)page.BindingContext).NFileList.Count > 0, "the storage listing");
                 page.FindByName<SearchBar>("searchBar").Text = "NoTe";
-                Assert.True(Android.OS.Looper.LoopUntil(() => ((SearchViewModel)page.BindingContext).FileInPath.Count > 0, TimeSpan.FromSeconds(10)));
+                Phone.Until(() => ((SearchViewModel)page.BindingContext).FileInPath.Count > 0, "the results");
                 return page;
             }
 
