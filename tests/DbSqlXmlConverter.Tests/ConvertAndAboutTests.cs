@@ -15,7 +15,11 @@ namespace DbSqlXmlConverter.Tests
             Phone.Tap(phone.WaitFor<MainPage>(), "Internal Storage");
             Phone.TapRow(phone.WaitFor<BrowseFilePage>(), folder);
             Phone.TapRow(phone.WaitFor<BrowseFilePage>(), file);
-            return phone.WaitForConversion();
+            // The file is read in the background while the indicator runs.
+            Assert.True(phone.Top.FindByName<ActivityIndicator>("indicator").IsRunning);
+            var page = phone.WaitForConversion();
+            Assert.False(page.FindByName<ActivityIndicator>("indicator").IsRunning);
+            return page;
         }
 
         [Fact]
@@ -47,8 +51,11 @@ namespace DbSqlXmlConverter.Tests
                     column.Attribute("name").Value + "=" + ((string)column.Attribute("null") == "true" ? "NULL" : column.Value))))));
 
             Phone.Click(page, "Open");
-            Phone.Click(page, "icon_save");
             var saved = Path.Combine(phone.Storage, "Data", "XML_shop.xml");
+            phone.AsApp(() => Phone.Click(page, "icon_save"));
+            phone.WaitForLine($"alert: \"Error\" \"Access to the path '{saved}' is denied.\" [OK]");
+            Phone.Click(page, "Open");
+            Phone.Click(page, "icon_save");
             phone.WaitForLine($"alert: \"shop\" \"Save in the location: {saved}\" [OK]");
             Assert.Equal(page.FindByName<Label>("resultxml").Text, File.ReadAllText(saved));
             Phone.Click(page, "Open");

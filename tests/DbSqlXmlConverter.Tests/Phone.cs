@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using DbSqlXmlConverter.Droid;
 using DbSqlXmlConverter.helper;
 using Xamarin.Forms;
@@ -49,6 +50,19 @@ namespace DbSqlXmlConverter.Tests
             var page = WaitFor<view.ConverterPage>();
             Until(() => page.FindByName<Label>("resultxml").Text != "", "the XML");
             return page;
+        }
+
+        [DllImport("libc")]
+        static extern int seteuid(uint euid);
+
+        // Runs a step as an ordinary user, as the app runs on a phone: the tests may run as root, which reads
+        // and writes every folder, so only this way is a folder that the app may not read or write refused.
+        public void AsApp(Action step)
+        {
+            File.SetUnixFileMode(Storage, (UnixFileMode)0b111_101_101);
+            seteuid(65534);
+            try { step(); }
+            finally { seteuid(0); }
         }
 
         public void WaitForLine(string line) => Until(() => Lines.Contains(line), line);

@@ -22,37 +22,45 @@ namespace DbSqlXmlConverter.view{
 		public ConverterPage (FileInPath file)
 		{
 			InitializeComponent();
+            indicator.IsRunning = true;
             Task.Run(() =>
             {
-                indicator.IsRunning = true;
+                // ReadFile runs on the background task; the page is filled and the indicator
+                // cleared on the main thread once the read is done.
+                result = DependencyService.Get<IXML>().ReadFile(Android.App.Application.Context, file.Path + "/" + file.Name);
                 Device.BeginInvokeOnMainThread(
                     () =>
                     {
-                        // ReadFile runs on the main thread inside BeginInvokeOnMainThread, so the
-                        // background task only posts work; the indicator is cleared before the
-                        // read finishes.
-                        result = DependencyService.Get<IXML>().ReadFile(Android.App.Application.Context, file.Path + "/" + file.Name);
                         resultxml.Text = result;
                         this.file = file;
                         path.Text = file.Path + "/" + file.Name;
+                        indicator.IsRunning = false;
                     });
-                indicator.IsRunning = false;
             });
 		}
         
         private async void Save_Clicked(object sender, EventArgs e)
         {
-            // Drops the last three characters of the source name, e.g. "data.db" becomes "data",
-            // so the saved file is "XML_data.xml".
-            String name = file.Name.Substring(0, file.Name.Length - 3);
+            try
+            {
+                // Drops the last three characters of the source name, e.g. "data.db" becomes "data",
+                // so the saved file is "XML_data.xml".
+                String name = file.Name.Substring(0, file.Name.Length - 3);
 
-            finalPath = file.Path + "/" + XML_FILE_NAME + name + XML_EXT;
+                finalPath = file.Path + "/" + XML_FILE_NAME + name + XML_EXT;
 
-            // Writes into the source file's folder, overwriting any earlier save with the same
-            // name.
-            System.IO.File.WriteAllText(finalPath, result);
+                // Writes into the source file's folder, overwriting any earlier save with the same
+                // name.
+                System.IO.File.WriteAllText(finalPath, result);
 
-            await DisplayAlert(name, "Save in the location: " + finalPath, "OK");
+                await DisplayAlert(name, "Save in the location: " + finalPath, "OK");
+            }
+            catch (Exception ex)
+            {
+                // Nothing was saved, so Open has nothing to open.
+                finalPath = null;
+                await DisplayAlert("Error", ex.Message, "OK");
+            }
 
         }
 
