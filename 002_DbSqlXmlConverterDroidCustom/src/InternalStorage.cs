@@ -61,10 +61,9 @@ namespace DbSqlXmlConverter.Droid.Custom
         public List<NFile> ListOfFilesInRoot()
         {
             List<NFile> currentList = new List<NFile>();
-            // ListFiles can return null when the directory is unreadable, and the loop then
-            // throws.
+            // ListFiles returns null when the directory is unreadable, which lists nothing.
             var files = Android.OS.Environment.ExternalStorageDirectory.ListFiles();
-            foreach (var file in files)
+            foreach (var file in files ?? new Java.IO.File[0])
             {
                 currentList.Add(new NFile
                 {
@@ -123,7 +122,7 @@ namespace DbSqlXmlConverter.Droid.Custom
         {
             List<NFile> listOfNFiles = new List<NFile>();
             // This call sits outside the try, so an unreadable starting folder throws to the
-            // caller, while an unreadable subfolder only ends the walk early.
+            // caller, while an unreadable subfolder is passed over below.
             var test = Directory.GetDirectories(storagePath);
             try
             {
@@ -140,8 +139,17 @@ namespace DbSqlXmlConverter.Droid.Custom
                         AbsolutePath = storagePath + "/" + Path.GetFileName(s)
                     });
                     // The child path is rebuilt with "/" from the name rather than using s
-                    // directly.
-                    listOfNFiles.AddRange(GetAllFilesInStorage(storagePath + "/" + Path.GetFileName(s)));
+                    // directly. A subfolder that cannot be read is left out again, as the browse
+                    // page leaves it out, and the walk goes on with its siblings and this folder's
+                    // files.
+                    try
+                    {
+                        listOfNFiles.AddRange(GetAllFilesInStorage(storagePath + "/" + Path.GetFileName(s)));
+                    }
+                    catch (System.Exception)
+                    {
+                        listOfNFiles.RemoveAt(listOfNFiles.Count - 1);
+                    }
                 }
                 var t = Directory.GetFiles(storagePath);
                 foreach (var f in t)

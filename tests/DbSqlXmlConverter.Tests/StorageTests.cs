@@ -123,19 +123,25 @@ namespace DbSqlXmlConverter.Tests
             var xml = Write(Path.Combine(phone.Storage, "Docs", "Deep", "NOTES.xml"), 10);
             var db = Write(Path.Combine(phone.Storage, "Docs", "notebook.db"), 0);
             Write(Path.Combine(phone.Storage, "Docs", "other.txt"), 1);
+            File.SetUnixFileMode(Directory.CreateDirectory(Path.Combine(phone.Storage, "Docs", "Locked notes")).FullName, UnixFileMode.None);
             Phone.Tap(phone.WaitFor<MainPage>(), "Internal Storage");
             var listing = phone.WaitFor<BrowseFilePage>();
             SearchPage Search()
             {
                 Phone.Click(NavigationPage.GetTitleView(phone.Top), "icon_search");
-                var page = phone.WaitFor<SearchPage>();
-                Phone.Until(() => ((SearchViewModel)page.BindingContext).NFileList.Count > 0, "the storage listing");
+                // The storage is walked in the background while the indicator runs; what is typed meanwhile is
+                // searched when the walk is done.
+                var page = (SearchPage)phone.Top;
+                Assert.True(page.FindByName<ActivityIndicator>("indicator").IsRunning);
                 page.FindByName<SearchBar>("searchBar").Text = "NoTe";
                 Phone.Until(() => ((SearchViewModel)page.BindingContext).FileInPath.Count > 0, "the results");
+                Assert.False(page.FindByName<ActivityIndicator>("indicator").IsRunning);
                 return page;
             }
 
-            var search = Search();
+            // The folder that the app may not read is passed over, and the rest of the walk goes on.
+            SearchPage search = null;
+            phone.AsApp(() => search = Search());
             Assert.Equal(new[]
             {
                 "filefolder | Notes | 0 item | next_arrow",
@@ -150,9 +156,12 @@ namespace DbSqlXmlConverter.Tests
 
             Phone.Click(search, "Cancel");
             Assert.Same(listing, phone.WaitFor<BrowseFilePage>());
-            search = Search();
+            phone.AsApp(() => search = Search());
             Assert.Equal(4, Phone.Rows(search).Count);
             Phone.TapRow(search, "notebook.db");
+            Assert.Equal(db, phone.WaitForConversion().FindByName<Label>("path").Text);
+            Application.Current.MainPage.SendBackButtonPressed();
+            Phone.TapRow(phone.WaitFor<SearchPage>(), "notebook.db");
             Assert.Equal(db, phone.WaitForConversion().FindByName<Label>("path").Text);
             Application.Current.MainPage.SendBackButtonPressed();
             Phone.TapRow(phone.WaitFor<SearchPage>(), "Notes");

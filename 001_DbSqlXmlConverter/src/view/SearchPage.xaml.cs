@@ -21,20 +21,24 @@ namespace DbSqlXmlConverter.view
 		{
 			InitializeComponent();
 
+			indicator.IsRunning = true;
 			Task.Run(() =>
 			{
-				indicator.IsRunning = true;
+				// The storage listing is loaded once here, on the background task; each search
+				// filters this list in memory.
+				var list = DependencyService.Get<IStorage>().GetAllFilesInStorage(storagePath);
 				Device.BeginInvokeOnMainThread(() =>
 				{
 					this.storagePath = storagePath;
-					// The storage listing is loaded once here; each search filters this list in
-					// memory.
-					model.NFileList = DependencyService.Get<IStorage>().GetAllFilesInStorage(storagePath);
+					model.NFileList = list;
 					// Replaces the view model declared in XAML, so bindings and searches all use
 					// this instance with the loaded list.
 					BindingContext = model;
+					indicator.IsRunning = false;
+					// Text typed while the listing was loading is searched in it now.
+					if (!string.IsNullOrEmpty(searchBar.Text))
+						SearchBar_TextChanged(searchBar, new TextChangedEventArgs(searchBar.Text, searchBar.Text));
 				});
-				indicator.IsRunning = false;
 			});
 		}
 
@@ -104,9 +108,9 @@ namespace DbSqlXmlConverter.view
 					{
 						// Drops "/" plus the file name to leave the containing folder, e.g.
 						// "/storage/data/app.db" with name "app.db" (6) loses 7 chars, giving
-						// "/storage/data".
-						selected.Path = selected.Path.Substring(0, selected.Path.Length - (selected.Name.Length + 1));
-						await Navigation.PushAsync(new ConverterPage(selected));
+						// "/storage/data". The bound result keeps its own path for the next tap.
+						var file = new FileInPath { Name = selected.Name, Path = selected.Path.Substring(0, selected.Path.Length - (selected.Name.Length + 1)) };
+						await Navigation.PushAsync(new ConverterPage(file));
 					}
 				}
 			}
