@@ -45,14 +45,20 @@ namespace DbSqlXmlConverter.view
                         // listing below.
                         if (!item.IsFile)
                         {
-                            model.FileInPath.Add(new FileInPath()
+                            // A folder whose items cannot be counted is left out; the others
+                            // are still listed.
+                            try
                             {
-                                Name = item.Name,
-                                FileInfo = new GeneralHelper().GetNumberOfItemInPath(Path + "/"+ item.Name),
-                                IsDirectory = item.IsDirectory,
-                                IsFile = item.IsFile,
-                                Image = item.IsFile ? GeneralHelper.GetFIleImage(item.Extension) : "filefolder"
-                            });
+                                model.FileInPath.Add(new FileInPath()
+                                {
+                                    Name = item.Name,
+                                    FileInfo = new GeneralHelper().GetNumberOfItemInPath(Path + "/"+ item.Name),
+                                    IsDirectory = item.IsDirectory,
+                                    IsFile = item.IsFile,
+                                    Image = item.IsFile ? GeneralHelper.GetFIleImage(item.Extension) : "filefolder"
+                                });
+                            }
+                            catch (Exception) { }
                         }
                     }
                 }
@@ -62,20 +68,25 @@ namespace DbSqlXmlConverter.view
                 try
                 {
                     var itemsInPath = DependencyService.Get<Interface.IStorage>().ListOfFolderbyPath(Path);
-                    // A null listing leaves the folder part empty. Exceptions are swallowed, so a
-                    // failing listing shows no folders.
+                    // A null listing leaves the folder part empty. Exceptions from the listing are
+                    // swallowed, so a failing listing shows no folders.
                     if (itemsInPath != null)
                     {
                         foreach (var item in itemsInPath)
                         {
-                            model.FileInPath.Add(new FileInPath()
+                            // As from root, a folder whose items cannot be counted is left out.
+                            try
                             {
-                                Name = item.Name,
-                                FileInfo = new GeneralHelper().GetNumberOfItemInPath(Path + "/"+item.Name),
-                                IsDirectory = item.IsDirectory,
-                                IsFile = item.IsFile,
-                                Image = item.IsFile ? GeneralHelper.GetFIleImage(item.Extension) : "filefolder"
-                            });
+                                model.FileInPath.Add(new FileInPath()
+                                {
+                                    Name = item.Name,
+                                    FileInfo = new GeneralHelper().GetNumberOfItemInPath(Path + "/"+item.Name),
+                                    IsDirectory = item.IsDirectory,
+                                    IsFile = item.IsFile,
+                                    Image = item.IsFile ? GeneralHelper.GetFIleImage(item.Extension) : "filefolder"
+                                });
+                            }
+                            catch (Exception) { }
                         }
                     }
                 }
