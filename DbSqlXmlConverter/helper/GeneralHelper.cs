@@ -55,7 +55,7 @@ namespace DbSqlXmlConverter.helper
         /// Matching ignores case. A null ext throws here, and an unknown extension gets the generic
         /// icon.
         /// </summary>
-        public static string GetFIleImage(string ext)
+        public static string GetFileImage(string ext)
         {
             switch (ext.ToLower())
             {

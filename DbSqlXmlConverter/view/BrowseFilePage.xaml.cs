@@ -55,7 +55,7 @@ namespace DbSqlXmlConverter.view
                                     FileInfo = new GeneralHelper().GetNumberOfItemInPath(Path + "/"+ item.Name),
                                     IsDirectory = item.IsDirectory,
                                     IsFile = item.IsFile,
-                                    Image = item.IsFile ? GeneralHelper.GetFIleImage(item.Extension) : "filefolder"
+                                    Image = item.IsFile ? GeneralHelper.GetFileImage(item.Extension) : "filefolder"
                                 });
                             }
                             catch (Exception) { }
@@ -83,7 +83,7 @@ namespace DbSqlXmlConverter.view
                                     FileInfo = new GeneralHelper().GetNumberOfItemInPath(Path + "/"+item.Name),
                                     IsDirectory = item.IsDirectory,
                                     IsFile = item.IsFile,
-                                    Image = item.IsFile ? GeneralHelper.GetFIleImage(item.Extension) : "filefolder"
+                                    Image = item.IsFile ? GeneralHelper.GetFileImage(item.Extension) : "filefolder"
                                 });
                             }
                             catch (Exception) { }
@@ -107,7 +107,7 @@ namespace DbSqlXmlConverter.view
                     FileInfo = new GeneralHelper().GetFileSize(new FileInfo(Path + "/" + item.Name).Length)+"\t\t"+ new FileInfo(Path + "/" + item.Name).LastAccessTime.ToString(),
                         Extension = item.Extension,
                         Path = Path,
-                      Image = item.IsFile ? GeneralHelper.GetFIleImage(item.Extension) : "filefolder"
+                      Image = item.IsFile ? GeneralHelper.GetFileImage(item.Extension) : "filefolder"
                     });
             }
             }

@@ -64,7 +64,7 @@ namespace DbSqlXmlConverter.view
 					Path = x.AbsolutePath,
 					FileInfo = x.IsDirectory ? new GeneralHelper().GetNumberOfItemInPath(x.AbsolutePath) : new GeneralHelper().GetFileSize(new System.IO.FileInfo(x.AbsolutePath).Length) + "\t\t" + new System.IO.FileInfo(x.AbsolutePath).LastAccessTime.ToString(),
 					Extension = x.Extension,
-					Image = x.IsFile ? GeneralHelper.GetFIleImage(x.Extension) : "filefolder"
+					Image = x.IsFile ? GeneralHelper.GetFileImage(x.Extension) : "filefolder"
 				});
 				// A new collection replaces the old one on every keystroke instead of editing it
 				// in place.

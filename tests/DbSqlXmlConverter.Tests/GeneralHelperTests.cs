@@ -20,6 +20,6 @@ namespace DbSqlXmlConverter.Tests
         [InlineData(".MP4", "icon_video")]
         [InlineData(".db3", "icon_file_unknown")]
         public void FileImageFollowsTheExtensionIgnoringCase(string extension, string image) =>
-            Assert.Equal(image, GeneralHelper.GetFIleImage(extension));
+            Assert.Equal(image, GeneralHelper.GetFileImage(extension));
     }
 }
