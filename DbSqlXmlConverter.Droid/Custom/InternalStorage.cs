@@ -28,20 +28,20 @@ namespace DbSqlXmlConverter.Droid.Custom
             string storagePath = "";
             try
             {
-                Context cA = Android.App.Application.Context;
+                Context context = Android.App.Application.Context;
                 //getSystemService().getVolumes() doesn't work so use reflection
-                StorageManager sM = (StorageManager)cA.GetSystemService(Context.StorageService);
+                StorageManager storageManager = (StorageManager)context.GetSystemService(Context.StorageService);
                 // getVolumeList is reached by reflection, so a missing method or a non-array
                 // result throws and is swallowed below, leaving an empty path.
-                var storageVolumes = (Java.Lang.Object[])sM.Class.GetDeclaredMethod("getVolumeList").Invoke(sM);
+                var storageVolumes = (Java.Lang.Object[])storageManager.Class.GetDeclaredMethod("getVolumeList").Invoke(storageManager);
                 var availableStorages = new List<Java.IO.File>();
                 foreach (var storageVolume in storageVolumes)
                 {
                     Java.IO.File path = (Java.IO.File)storageVolume.Class.GetDeclaredMethod("getDirectory").Invoke(storageVolume);
-                    var isRemovable = storageVolume.Class.GetDeclaredMethod("isEmulated").Invoke(storageVolume);
-                    // The result comes from isEmulated, so this keeps only non-emulated volumes
-                    // with a nonzero size; a volume whose directory is null throws here.
-                    if ((bool)isRemovable == false && path.TotalSpace > 0)
+                    var isEmulated = storageVolume.Class.GetDeclaredMethod("isEmulated").Invoke(storageVolume);
+                    // Keeps only non-emulated volumes with a nonzero size; a volume whose
+                    // directory is null throws here.
+                    if ((bool)isEmulated == false && path.TotalSpace > 0)
                     {
                         Console.WriteLine(path.Path);
                         // Later matches overwrite earlier ones, so with several such volumes the
@@ -55,7 +55,7 @@ namespace DbSqlXmlConverter.Droid.Custom
             {
             }
             // An empty string means no volume qualified or the lookup failed.
-            return storagePath; ;
+            return storagePath;
         }
         //Get List of Files in root dir
         public List<NFile> ListOfFilesInRoot()
@@ -123,10 +123,10 @@ namespace DbSqlXmlConverter.Droid.Custom
             List<NFile> listOfNFiles = new List<NFile>();
             // This call sits outside the try, so an unreadable starting folder throws to the
             // caller, while an unreadable subfolder is passed over below.
-            var test = Directory.GetDirectories(storagePath);
+            var directories = Directory.GetDirectories(storagePath);
             try
             {
-                foreach (var s in test)
+                foreach (var s in directories)
                 {
                     // Each folder is added before its own contents, giving a depth-first,
                     // parent-first order.
@@ -151,8 +151,8 @@ namespace DbSqlXmlConverter.Droid.Custom
                         listOfNFiles.RemoveAt(listOfNFiles.Count - 1);
                     }
                 }
-                var t = Directory.GetFiles(storagePath);
-                foreach (var f in t)
+                var files = Directory.GetFiles(storagePath);
+                foreach (var f in files)
                 {
                     listOfNFiles.Add(new NFile
                     {
