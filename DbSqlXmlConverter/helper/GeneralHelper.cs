@@ -40,7 +40,7 @@ namespace DbSqlXmlConverter.helper
         public string GetFileSize(Int64 bytes)
         {
             int counter = 0;
-            decimal number = (decimal)bytes;
+            decimal number = bytes;
             // A value of 512 or more is rounded up to the next unit, so 600 bytes shows as
             // "0.6KB".
             while (Math.Round(number / 1024) >= 1)

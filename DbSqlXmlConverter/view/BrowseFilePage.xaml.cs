@@ -94,9 +94,9 @@ namespace DbSqlXmlConverter.view
             }
             // Files are appended after folders. Without a recognised orderType, that
             // folders-then-files order is kept.
-            var fileInPath = DependencyService.Get<Interface.IStorage>().ListOfFilesbyPath(Path);
-            if (fileInPath != null){
-            foreach (var item in fileInPath)
+            var files = DependencyService.Get<Interface.IStorage>().ListOfFilesbyPath(Path);
+            if (files != null){
+            foreach (var item in files)
             {
                
                 model.FileInPath.Add(new FileInPath()

@@ -73,7 +73,7 @@ namespace DbSqlXmlConverter.view{
             }
             await Launcher.OpenAsync(new OpenFileRequest
             {
-                File = new ReadOnlyFile((finalPath))
+                File = new ReadOnlyFile(finalPath)
                 
             });
             

@@ -55,7 +55,7 @@ namespace DbSqlXmlConverter.view
 			{
 				//search 
 
-				var list = model.NFileList.Where(x => x.Name.ToLower().Contains(e.NewTextValue.ToLower())).ToList()?.
+				var list = model.NFileList.Where(x => x.Name.ToLower().Contains(e.NewTextValue.ToLower())).
 				Select(x => new FileInPath
 				{
 					Name = x.Name,
@@ -81,8 +81,8 @@ namespace DbSqlXmlConverter.view
 		{
 			// The tapped item is the bound FileInPath, passed as CommandParameter of the frame's
 			// first recognizer.
-			var item = (sender as Frame).GestureRecognizers[0] as TapGestureRecognizer;
-			var selected = item.CommandParameter as FileInPath;
+			var recognizer = (sender as Frame).GestureRecognizers[0] as TapGestureRecognizer;
+			var selected = recognizer.CommandParameter as FileInPath;
 
 			try
 			{
